@@ -58,7 +58,7 @@ public static class Host
         }
         else
         {
-            return "Can't read '" + line + "': type click NAME, KEY... N or N, with keys " + string.Join(" ", keys) + ".";
+            return "Can't read '" + line + "'.";
         }
         return Screen();
     }

@@ -36,7 +36,7 @@ public class GameTests
     }
 
     [Fact]
-    public void LostScreenReplaysAfreshOrGoesBack()
+    public void WalkingOffTheGroundLosesAndTheLostScreenReplaysAfreshOrGoesBack()
     {
         Assert.Equal("lost: Replay Back", Play("d 100", "a 400"));
         Host.Play("click Replay");
@@ -98,5 +98,73 @@ public class GameTests
     public void TheBikeWithFewerPickupsDoesNothing()
     {
         Assert.Contains(" 5/6 ", Play("d 700"));
+    }
+
+    [Fact]
+    public void PickupsBobUpByHalfAUnitAndBack()
+    {
+        Play("42");
+        Assert.Equal(1, GameObject.FindObjectsOfType<Collectable>().Last().transform.position.y, 3);
+        Host.Play("42");
+        Assert.Equal(0.5f, GameObject.FindObjectsOfType<Collectable>().Last().transform.position.y, 3);
+    }
+
+    [Fact]
+    public void CameraFollowsAndHoldsAtABoundUntilThePlayerIsBackInside()
+    {
+        Play("d 50");
+        Assert.Equal(Player.x - 0.04f, Camera.x, 3);
+        Play("a 130", "d 40");
+        Assert.Equal(-2.04f, Camera.x, 2);
+        Host.Play("d 60");
+        Assert.Equal(Player.x - 0.04f, Camera.x, 3);
+    }
+
+    [Fact]
+    public void EaglePatrolsPastThePlayerThenDivesOnceItsCooldownIsOver()
+    {
+        Play("d 75", "100");
+        Assert.Equal(10, Eagle.y);
+        Host.Play("70");
+        Assert.Equal(19.3f, Eagle.x, 2);
+        Assert.Equal(10, Eagle.y);
+        Host.Play("20");
+        Assert.True(Eagle.y < 9);
+    }
+
+    [Fact]
+    public void EagleHitsEmptyHeartTwoThenHeartOneAndLose()
+    {
+        Assert.Contains("hearts heart1_full heart2_empty ", Play("d 75", "250"));
+        float hitAt = Eagle.y;
+        Host.Play("20");
+        Assert.True(Eagle.y > hitAt + 1);
+        Assert.Equal("lost: Replay Back", Host.Play("300"));
+    }
+
+    [Fact]
+    public void EagleRetreatsFromTheGroundWhenThePlayerRanOff()
+    {
+        Play("d 75", "170", "a 30");
+        float lowest = 10;
+        for (int frame = 0; frame < 40; frame++)
+        {
+            Host.Play("1");
+            lowest = System.Math.Min(lowest, Eagle.y);
+        }
+        Assert.InRange(lowest, 0.6f, 1);
+        Assert.True(Eagle.y > lowest + 1);
+        Assert.Contains("hearts heart1_full heart2_full ", Host.Screen());
+    }
+
+    [Fact]
+    public void EagleNeverDivesAtAPlayerHiddenUnderThePlatform()
+    {
+        Play();
+        for (int frame = 0; frame < 60; frame++)
+        {
+            Assert.Equal(10, Eagle.y);
+            Host.Play("10");
+        }
     }
 }

@@ -259,11 +259,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => activeScene;
 
-        public static void LoadScene(string sceneName)
-        {
-            int index = scenesInBuild.IndexOf(sceneName);
-            LoadScene(index < 0 ? throw new ArgumentException("Scene '" + sceneName + "' is not in the build.") : index);
-        }
+        public static void LoadScene(string sceneName) => LoadScene(scenesInBuild.IndexOf(sceneName));
 
         /// <summary>
         /// Loads at the end of the running frame, or at once outside a frame.
