@@ -82,17 +82,15 @@ public class EagleController : MonoBehaviour
                 break;
             case States.RETREAT:
                 MoveTowards(target, preySpeed);
-                // Retreat ends on height alone; it turns only once preyHeight is reached, even if
-                // lastAttackPosition is lower.
-                if(transform.position.y >= preyHeight)
+                // Retreat ends at preyHeight, or at lastAttackPosition's height if that is lower.
+                if(transform.position.y >= preyHeight || transform.position.y >= target.y)
                 {
                     SwitchDirection();
                     Prey();
                 }
                 break;
         }
-        // Runs after the switch in every state, so touching ground restarts the retreat and the
-        // cooldown on each frame of contact.
+        // Runs after the switch in every state; touching ground starts a retreat.
         if (HitTheGound())
         {
             Retreat();
@@ -151,6 +149,10 @@ public class EagleController : MonoBehaviour
 
     void Retreat()
     {
+        if (currentState == States.RETREAT)
+        {
+            return;
+        }
         // The cooldown runs from when the retreat begins, not from the start of the dive.
         timeOfLastAttack = Time.time;
         target = lastAttackPosition;

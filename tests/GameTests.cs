@@ -140,6 +140,10 @@ public class GameTests
         Host.Play("20");
         Assert.True(Eagle.y > hitAt + 1);
         Assert.Equal("lost: Replay Back", Host.Play("300"));
+        Host.Play("click Replay");
+        Host.eagle.transform.position = new Vector3(-15, 3, 0);
+        Host.Play("d 75");
+        Assert.Equal("lost: Replay Back", Host.Play("600"));
     }
 
     [Fact]
