@@ -91,7 +91,7 @@ public class EagleController : MonoBehaviour
                 break;
         }
         // Runs after the switch in every state; touching ground starts a retreat.
-        if (HitTheGound())
+        if (HitTheGround())
         {
             Retreat();
         }
@@ -174,7 +174,7 @@ public class EagleController : MonoBehaviour
         return !Physics2D.Linecast(transform.position, enemy.position, 1 << LayerMask.NameToLayer("Structure"));
     }
 
-    private bool HitTheGound()
+    private bool HitTheGround()
     {
         return Physics2D.Linecast(transform.position, midGroundCheck.position, 1 << LayerMask.NameToLayer("Ground"));
     }
