@@ -179,9 +179,9 @@ public class EagleController : MonoBehaviour
         return Physics2D.Linecast(transform.position, midGroundCheck.position, 1 << LayerMask.NameToLayer("Ground"));
     }
 
-    private void MoveTowards(Vector2 target, float at)
+    private void MoveTowards(Vector2 target, float speed)
     {
-        transform.position = Vector2.MoveTowards(transform.position, target, at * Time.deltaTime);
+        transform.position = Vector2.MoveTowards(transform.position, target, speed * Time.deltaTime);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
