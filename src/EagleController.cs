@@ -99,18 +99,18 @@ public class EagleController : MonoBehaviour
 
     private void Prey()
     {
-        float tX = 0.0f;
+        float targetX;
         if (preyRight)
         {
             // The target is fixed when the pass begins; with the player at x = 3 and preyGap 20 it
             // is (23, preyHeight) even if the player then moves.
-            tX = (enemy.position.x + preyGap);
+            targetX = enemy.position.x + preyGap;
         }
         else
         {
-            tX = (enemy.position.x - preyGap);
+            targetX = enemy.position.x - preyGap;
         }
-        target = new Vector2(tX, preyHeight);
+        target = new Vector2(targetX, preyHeight);
         currentState = States.PREY;
         animator.SetBool("charge", false);
         animator.SetBool("idle", true);
